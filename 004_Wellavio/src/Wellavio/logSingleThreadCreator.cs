@@ -1,0 +1,50 @@
+using System;
+using System.Collections.Concurrent;
+using System.Threading;
+
+namespace Wellavio
+{
+    partial class logSingleThreadCreator
+    {
+
+        private ConcurrentQueue<String> processing;
+
+        private static bool running;
+
+        private logSingleThreadCreator()
+        {
+            processing = new ConcurrentQueue<string>();
+            running = false;
+        }
+
+        static logSingleThreadCreator singleton = null;
+        private static Thread QueueReaderThread;
+
+        /// <summary>
+        /// Not locked; two threads calling at once can each create a singleton.
+        /// </summary>
+        public static void init()
+        {
+            if (singleton == null)
+            {
+                singleton = new logSingleThreadCreator();
+            }
+        }
+
+
+        /// <summary>
+        /// Each call enqueues first, then starts a new reader thread whenever running is false, so
+        /// several calls before running is set can start several threads.
+        /// </summary>
+        public static void addToLogQueue(String message)
+        {
+            init();
+            singleton.processing.Enqueue(message);
+            if (!running)
+            {
+                QueueReaderThread = new Thread(logSingleThreadCreator.readQueue);
+                QueueReaderThread.Start();
+            }
+        }
+    }
+}
