@@ -622,6 +622,25 @@ namespace Wellavio
             return markedUp;
         }
 
+        /// <summary> While Tracing is set, writes the string with its description to a
+        /// numbered file beside the log file.
+        /// </summary>
+        static private void DumpStringToFile(string str, string description)
+        { string s = "DirtyWords::DumpStringToFile ";
+            try
+            { if (!Tracing)
+                { return;
+                }
+                ++lastStringDumpFilename;
+                string folder = Path.GetDirectoryName(Log.LogFileName);
+                Directory.CreateDirectory(folder);
+                File.WriteAllText(Path.Combine(folder, "Dump" + lastStringDumpFilename + ".txt"), description + Environment.NewLine + str);
+            }
+            catch (Exception e)
+            { Log.Entry(s+" Error: "+e.Message);
+            }
+        }
+
         #endregion
     }
     class ReopenedFileTraceListener : System.Diagnostics.TraceListener
@@ -634,6 +653,14 @@ namespace Wellavio
         public ReopenedFileTraceListener(String f)
         {
             fileName = f;
+        }
+        public override void Write(String message)
+        {
+            File.AppendAllText(fileName, message);
+        }
+        public override void WriteLine(String message)
+        {
+            File.AppendAllText(fileName, message + Environment.NewLine);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 
 namespace Wellavio
 {
@@ -17,6 +18,31 @@ namespace Wellavio
             if (Log.DebugMode)
             {
                 Log.Entry(reportString, false);
+            }
+        }
+
+        /// <summary>
+        /// The log file, in the eWellavio folder of the common application data.
+        /// </summary>
+        public static string LogFileName = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "eWellavio", "Wellavio.log");
+
+        /// <summary>
+        /// Writes the entry, stamped with the long date format or the short one, through the
+        /// trace listener, made on the log file at the first entry.
+        /// </summary>
+        public static void Entry(String reportString, bool longDateFormat)
+        {
+            try
+            {
+                if (traceListener == null)
+                {
+                    Directory.CreateDirectory(Path.GetDirectoryName(LogFileName));
+                    traceListener = new ReopenedFileTraceListener(LogFileName);
+                }
+                traceListener.WriteLine(DateTime.Now.ToString(longDateFormat ? dateTimeFormatLong : dateTimeFormatShort) + reportString);
+            }
+            catch (Exception)
+            {
             }
         }
 
