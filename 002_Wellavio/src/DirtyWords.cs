@@ -202,7 +202,7 @@ namespace Wellavio
                 foreach (string badword in badWords)
                 {
                     string s1;
-                    s1 = HttpUtility.UrlEncode(badword);
+                    s1 = HttpUtility.UrlEncode(badword).ToUpper(); // upper-case hex, as the Hebrew letters below are written
                     s1 = s1.Replace("%D7%9E", @"%D7(%9E|%9D)"); // Hebrew m, v(707)
                     s1 = s1.Replace("%D7%9D", @"%D7(%9E|%9D)"); // Hebrew m, f(3DD)
                     s1 = s1.Replace("%D7%A0", @"%D7(%A0|%9F)"); // Hebrew n, v
@@ -260,7 +260,7 @@ namespace Wellavio
                 foreach (string badword in badWords)
                 {
                     string s1;
-                    s1 = HttpUtility.UrlEncode(badword);
+                    s1 = HttpUtility.UrlEncode(badword).ToUpper(); // upper-case hex, as the Hebrew letters below are written
                     s1 = s1.Replace("%D7%9E", @"%D7(%9E|%9D)"); // Hebrew m, v(707)
                     s1 = s1.Replace("%D7%9D", @"%D7(%9E|%9D)"); // Hebrew m, f(3DD)
                     s1 = s1.Replace("%D7%A0", @"%D7(%A0|%9F)"); // Hebrew n, v
