@@ -1,8 +1,6 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using System.Web;
 using Xunit;
@@ -15,29 +13,15 @@ namespace Wellavio.Tests
     /// </summary>
     public class WordListServerFixture : IDisposable
     {
-        readonly Process server;
+        readonly StubProcess server;
         public readonly int Port;
 
         public WordListServerFixture()
         {
-            Port = FreePort();
-            string exe = Path.Combine(Path.GetDirectoryName(new Uri(typeof(WordListServerFixture).Assembly.CodeBase).LocalPath), "WordListServer.exe");
-            ProcessStartInfo info = new ProcessStartInfo(Process.GetCurrentProcess().MainModule.FileName, "\"" + exe + "\" " + Port);
-            info.UseShellExecute = false;
-            info.RedirectStandardOutput = true;
-            server = Process.Start(info);
-            server.StandardOutput.ReadLine();
+            Port = StubProcess.FreePort();
+            server = new StubProcess("WordListServer.exe", Port.ToString());
             UseProxyPort(Port);
             DirtyWords.Init();
-        }
-
-        public static int FreePort()
-        {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
         }
 
         public static void UseProxyPort(int port)
@@ -57,9 +41,7 @@ namespace Wellavio.Tests
 
         public void Dispose()
         {
-            if (!server.HasExited)
-                server.Kill();
-            server.WaitForExit();
+            server.Dispose();
         }
     }
 
@@ -107,7 +89,7 @@ namespace Wellavio.Tests
         [Fact]
         public void TextFilterGivesMinusOneWhenTheWordsCannotBeDownloaded()
         {
-            WordListServerFixture.UseProxyPort(WordListServerFixture.FreePort());
+            WordListServerFixture.UseProxyPort(StubProcess.FreePort());
 
             TextFilterResult result = DirtyWords.TextFilter("<p>The casino.</p>");
 
