@@ -39,6 +39,8 @@ namespace Wellavio
 			host.Open();
 
 			m_implementation = userNotification;
+			userNotification.RaiseMessageArrivedEvent += HandleMessageArrivedEvent;
+			userNotification.RaiseCommunicationErrorEvent += HandleCommunicationErrorEvent;
         }
 
         public static void Stop()
