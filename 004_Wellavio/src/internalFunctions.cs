@@ -314,7 +314,7 @@ public class internalFunctions : IDisposable
      {
     		return Regex.Replace(
     			value,
-    			@"&(amp;)?x(?<Value>0*[1-9]*);",
+    			@"&(amp;)?x(?<Value>0*[0-9a-fA-F]*);",
     			new MatchEvaluator(ReplaceASCIIHex)
     		);
      }
@@ -323,7 +323,7 @@ public class internalFunctions : IDisposable
      {
     		return Regex.Replace(
     			value,
-    			@"&(amp;)?#(?<Value>0*[1-9]*);",
+    			@"&(amp;)?#(?<Value>0*[0-9]*);",
     			new MatchEvaluator(ReplaceASCIIDecimal)
     		);
      }
