@@ -53,11 +53,8 @@ namespace Wellavio.Tests
     [Collection("DirtyWords")]
     public class DirtyWordsTests
     {
-        readonly WordListServerFixture server;
-
         public DirtyWordsTests(WordListServerFixture server)
         {
-            this.server = server;
             WordListServerFixture.UseProxyPort(server.Port);
             WordListServerFixture.UseNewUser();
         }

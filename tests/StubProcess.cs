@@ -11,13 +11,16 @@ namespace Wellavio.Tests
     /// </summary>
     public class StubProcess : IDisposable
     {
+        /// <summary>The runtime that runs the tests, and the folder the tests were built into.</summary>
+        public static readonly string Mono = Process.GetCurrentProcess().MainModule.FileName;
+        public static readonly string OutputFolder = Path.GetDirectoryName(new Uri(typeof(StubProcess).Assembly.CodeBase).LocalPath);
+
         readonly Process process;
 
         /// <summary>Returns once the stand-in has written its first line, which it does when it listens.</summary>
         public StubProcess(string exeName, string arguments)
         {
-            string exe = Path.Combine(Path.GetDirectoryName(new Uri(typeof(StubProcess).Assembly.CodeBase).LocalPath), exeName);
-            ProcessStartInfo info = new ProcessStartInfo(Process.GetCurrentProcess().MainModule.FileName, "\"" + exe + "\" " + arguments);
+            ProcessStartInfo info = new ProcessStartInfo(Mono, "\"" + Path.Combine(OutputFolder, exeName) + "\" " + arguments);
             info.UseShellExecute = false;
             info.RedirectStandardOutput = true;
             process = Process.Start(info);

@@ -14,13 +14,12 @@ namespace Wellavio.Tests
     /// </summary>
     static class WaitFormProcess
     {
-        static readonly string exe = new Uri(typeof(global::WaitForm.frmMesg).Assembly.CodeBase).LocalPath;
-        static readonly string mono = Process.GetCurrentProcess().MainModule.FileName;
+        static readonly string exe = Path.Combine(StubProcess.OutputFolder, "WaitForm.exe");
         static string namedRuntime;
 
         public static Process Start(string arguments, bool named = false)
         {
-            ProcessStartInfo info = new ProcessStartInfo(named ? NamedRuntime() : mono, "\"" + exe + "\" " + arguments);
+            ProcessStartInfo info = new ProcessStartInfo(named ? NamedRuntime() : StubProcess.Mono, "\"" + exe + "\" " + arguments);
             info.UseShellExecute = false;
             info.WorkingDirectory = Path.GetDirectoryName(exe);
             return Process.Start(info);
@@ -35,7 +34,7 @@ namespace Wellavio.Tests
                     string dir = Path.Combine(Path.GetTempPath(), "waitform-" + Guid.NewGuid().ToString("N"));
                     Directory.CreateDirectory(dir);
                     namedRuntime = Path.Combine(dir, "WaitForm");
-                    File.Copy(mono, namedRuntime);
+                    File.Copy(StubProcess.Mono, namedRuntime);
                     Process.Start("chmod", "+x \"" + namedRuntime + "\"").WaitForExit();
                 }
                 return namedRuntime;
