@@ -34,6 +34,16 @@ namespace Wellavio.Tests
         }
 
         [Fact]
+        public void SingleQuotedValuesAreTakenUpToTheirClosingQuote()
+        {
+            Assert.Equal(new[] { "a cat" }, Values(internalFunctions.getAllImagesWithData("<img src='cat.png' title='a cat'>")));
+            Assert.Equal(new[] { "home.png" }, Values(internalFunctions.getAllImagesWithData("<area alt='home' src='home.png'>")));
+            Assert.Equal(new[] { "my-cat.png" }, Values(internalFunctions.getAllImagesWithData("<img src='my-cat.png'>")));
+            Assert.Equal(new[] { "a page" }, Values(internalFunctions.getAllMetaData("<meta name='description' content='a page'><p class='x'>")));
+            Assert.Equal(new[] { "keywords" }, Values(internalFunctions.getAllMetaDataReversed("<meta content='a' name='keywords'><meta content='b' name='description'>")));
+        }
+
+        [Fact]
         public void ExtractorsGiveNullForAnEmptyPageAndAnEmptyListWithoutTags()
         {
             Assert.Null(internalFunctions.getAllSrcsFromTags("", "img"));

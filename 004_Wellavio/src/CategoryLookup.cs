@@ -73,7 +73,7 @@ internal class CategoryLookup
 			if (lookupType == Wellavio.catLookupType.DOMAIN)
 			{
 				wdt1s = "w2";
-				url = CategoryLookup.GetHost(url);
+				url = url.Contains("://") ? CategoryLookup.GetHost(url) : url;
 				catkey = "domainCAT:";
 			}
 			else if (lookupType == Wellavio.catLookupType.SUBDOMAIN)
@@ -279,11 +279,11 @@ internal class CategoryLookup
 					str2 = "pageCAT:";
 				}
 				eval_w9.eval_a(str2 + url, context, ttl);
-				
-				if (CategoryLookup.instance.pendingLookups.ContainsKey(url)) {
-					bool ignoredBool;
-					CategoryLookup.instance.pendingLookups.TryRemove(url, out ignoredBool);
-				}
+			}
+			
+			if (CategoryLookup.instance.pendingLookups.ContainsKey(url)) {
+				bool ignoredBool;
+				CategoryLookup.instance.pendingLookups.TryRemove(url, out ignoredBool);
 			}
 			
 			if (str1.Equals("CL") && attempts > 1) {

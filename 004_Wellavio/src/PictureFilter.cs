@@ -33,6 +33,7 @@ internal class PictureFilter
                 }
 
                 Bitmap newPic = Module1.fixPic(after, "",maskDegree);
+                if (newPic != after) after.Dispose();
                 after = null;
 
                 ImageFormat format;
@@ -89,6 +90,7 @@ internal class PictureFilter
                     MemoryStream after2 = new MemoryStream();
 
                     newPic.Save(after2, format);
+                    newPic.Dispose();
                     // ToArray copies only the bytes written so far, so closing the stream
                     // afterwards does not affect the result.
                     byte[] ret2 = after2.ToArray();
@@ -126,6 +128,7 @@ internal class PictureFilter
                 }
 
                 Bitmap newPic = Module1.blockPic(after);
+                if (newPic != after) after.Dispose();
                 after = null;
 
                 ImageFormat format;
@@ -178,6 +181,7 @@ internal class PictureFilter
                     MemoryStream after2 = new MemoryStream();
 
                     newPic.Save(after2, format);
+                    newPic.Dispose();
                     byte[] ret2 = after2.ToArray();
                     after2.Close();
                     return ret2;

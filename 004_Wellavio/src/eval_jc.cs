@@ -205,7 +205,7 @@ public partial class eval_jc : IDisposable
 
                  }                    
 
-                string filePathForExecution = @"C:\Wellavio_Retry";
+                string filePathForExecution = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles) + @"\Wellavio_Retry";
 
                 if (File.Exists(filePathForExecution + @"\cydeTo\backup.txt"))
                 {

@@ -99,7 +99,7 @@ public class internalFunctions : IDisposable
                                 + @"]*)\""[^>]*>";
             string regExDouble = "(?i)<meta\\s+[^>]*name\\s*=\\s*\\\'"
                                 + @"\s*(?<1>keywords|description)\s*\'"
-                                + @"[^>]*\s+[^>]*content\s*=\s*\'(?<1>[^\"""
+                                + @"[^>]*\s+[^>]*content\s*=\s*\'(?<1>[^'"
                                 + @"]*)\'[^>]*>";
             Regex aTagReg = new Regex(regExSingle);
             Match srcTagMatch = aTagReg.Match(html);
@@ -130,7 +130,7 @@ public class internalFunctions : IDisposable
             string regExSingle = "(?i)<meta\\s+[^>]*content\\s*=\\s*\\\""
                                 + @"(?<1>[^\""" + @"]*)\""[^>]*\s+[^>]*name\s*=\s*\""\s*(?<1>keywords|"
                                 + @"description)\s*\""[^>]*>";
-            string regExDouble = "(?i)<meta\\s+[^>]*content\\s*=\\s*\\\'(?<1>[^\"" + @"]*)\'[^>]*\s+[^>]*name\s*=\s*\'\s*(?<1>keywords|"
+            string regExDouble = "(?i)<meta\\s+[^>]*content\\s*=\\s*\\\'(?<1>[^'" + @"]*)\'[^>]*\s+[^>]*name\s*=\s*\'\s*(?<1>keywords|"
                                 + @"description)\s*\'[^>]*>";
             Regex aTagReg = new Regex(regExSingle);
             Match srcTagMatch = aTagReg.Match(html);
@@ -161,12 +161,12 @@ public class internalFunctions : IDisposable
             string regExImgSingleAltSrc0 = "(?i)<img[^>]*" + @"\s+(?<1>alt|src)\s*=\s*\""\s*(?<1>[^\""" + @"]*)\s*\""[^>]*" + @"\s+(?<1>alt|src)\s*=\s*\""(?<1>[^\""" + @"]*)\""[^>]*>";
             string regExImgDoubleAltSrc0 = "(?i)<img[^>]*" + @"\s+(?<1>alt|src)\s*=\s*[\'\""]\s*(?<1>[^'^\""]" + @"*)\s*[\'\""][^>]*" + @"\s+(?<1>alt|src)\s*=\s*[\'\""](?<1>[^'^\""]" + @"*)[\'\""][^>]*>";
             string regExImgSingleAltSrc = "(?i)<img[^>]*" + @"\s+(?<1>src|title)\s*=\s*\""\s*(?<1>[^\""" + @"]*)\s*\""[^>]*" + @"\s+(?<1>src|title)\s*=\s*\""(?<1>[^\""" + @"]*)\""[^>]*>";
-            string regExImgDoubleAltSrc = "(?i)<img[^>]*" + @"\s+(?<1>src|title)\s*=\s*\'\s*(?<1>[']" + @"*)\s*\'[^>]*" + @"\s+(?<1>src|title)\s*=\s*\'(?<1>[^']" + @"*)\'[^>]*>";
+            string regExImgDoubleAltSrc = "(?i)<img[^>]*" + @"\s+(?<1>src|title)\s*=\s*\'\s*(?<1>[^']" + @"*)\s*\'[^>]*" + @"\s+(?<1>src|title)\s*=\s*\'(?<1>[^']" + @"*)\'[^>]*>";
             string regExAreaSingleAltSrc0 = "(?i)<area[^>]*" + @"\s+(?<1>alt|src)\s*=\s*\""\s*(?<1>[^\""" + @"]*)\s*\""[^>]*" + @"\s+(?<1>alt|src)\s*=\s*\""(?<1>[^\""" + @"]*)\""[^>]*>";
-            string regExAreaDoubleAltSrc0 = "(?i)<area[^>]*" + @"\s+(?<1>alt|src)\s*=\s*\'\s*(?<1>[']" + @"*)\s*\'[^>]*" + @"\s+(?<1>alt|src)\s*=\s*\'(?<1>[^']" + @"*)\'[^>]*>";
+            string regExAreaDoubleAltSrc0 = "(?i)<area[^>]*" + @"\s+(?<1>alt|src)\s*=\s*\'\s*(?<1>[^']" + @"*)\s*\'[^>]*" + @"\s+(?<1>alt|src)\s*=\s*\'(?<1>[^']" + @"*)\'[^>]*>";
             // These src-only patterns pick up images without alt or title, keyed on a '-', '+',
             // '_' or '%' in the source.
-            string regExImgEmptyAlt = "(?i)<img[^>]*" + @"\s+(?<1>src)\s*=\s*\'\s*(?<1>[']*-[']" + @"*)\s*\'[^>]*>";
+            string regExImgEmptyAlt = "(?i)<img[^>]*" + @"\s+(?<1>src)\s*=\s*\'\s*(?<1>[^']*-[^']" + @"*)\s*\'[^>]*>";
             string regExImgEmptyAlt0 = "(?i)<img[^>]*" + @"\s+(?<1>src)\s*=\s*\""\s*(?<1>[^\""" + @"]*[-+_%][^\""" + @"]*)\s*\""[^>]*>";
             Regex imgRegSingle = new Regex(regExImgSingleAltSrc0);
             Match imgTagSingleMatch = imgRegSingle.Match(html);

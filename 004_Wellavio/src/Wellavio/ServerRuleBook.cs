@@ -442,9 +442,8 @@ namespace Wellavio
                 {
                     domainMap[dom].siteList.Add(id);
                     domainMap[dom].lastUpdate = DateTime.Now;
-                    // The key here always carries ":priority", so this comparison with the bare
-                    // "noHost" only matches keys written by addToDomainMap.
-                    if (dom.Equals("noHost"))
+                    // The key here always carries ":priority", e.g. "noHost:5".
+                    if (dom.StartsWith("noHost:"))
                     {
                         lastNoHostUpdate = DateTime.Now;
                     }
@@ -601,16 +600,16 @@ namespace Wellavio
                     if (domainMap.ContainsKey(dom))
                     {
 
-                        // Special books skip per-user caching and use the shared site lists
-                        // directly; normal lookups go through the user's cached lists.
+                        // Special books skip per-user caching and copy the shared site lists;
+                        // normal lookups copy the user's cached lists.
                         if (special)
                         {
-                            toTryIDs = domainMap[dom].siteList;
+                            toTryIDs = new HashSet<int>(domainMap[dom].siteList);
 
                         }
                         else
                         {
-                            toTryIDs = this.fixAndGetUserDomainList(username, dom);
+                            toTryIDs = new HashSet<int>(this.fixAndGetUserDomainList(username, dom));
                         }
                     }
 
@@ -801,9 +800,9 @@ namespace Wellavio
                 HashSet<int> toTryIDs = new HashSet<int>();
                 if (domainMapForAutoRules.ContainsKey(domain))
                 {
-                    // When the domain has an entry, toTryIDs is that stored set itself, so adding
-                    // noHost sites below also adds them to the domain's stored set.
-                    toTryIDs = domainMapForAutoRules[domain];
+                    // A copy of the domain's stored set, so adding noHost sites below leaves the
+                    // stored set as it is.
+                    toTryIDs = new HashSet<int>(domainMapForAutoRules[domain]);
                 }
                 if (domainMapForAutoRules.ContainsKey("noHost"))
                 {
@@ -885,7 +884,8 @@ namespace Wellavio
                     if (!domainMap[dom].siteList.Contains(siteID))
                     {
                         domainMap[dom].siteList.Add(siteID);
-                        if (dom.Equals("noHost"))
+                        domainMap[dom].lastUpdate = DateTime.Now;
+                        if (dom.StartsWith("noHost:"))
                         {
                             lastNoHostUpdate = DateTime.Now;
                         }
@@ -912,7 +912,8 @@ namespace Wellavio
                         if (domainMap[dom].siteList.Contains(siteID))
                         {
                             domainMap[dom].siteList.Remove(siteID);
-                            if (dom.Equals("noHost"))
+                            domainMap[dom].lastUpdate = DateTime.Now;
+                            if (dom.StartsWith("noHost:"))
                             {
                                 lastNoHostUpdate = DateTime.Now;
                             }
