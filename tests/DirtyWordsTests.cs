@@ -72,6 +72,13 @@ namespace Wellavio.Tests
         }
 
         [Fact]
+        public void TextFilterCountsBothBadWordsThatStartAtTheSamePlace()
+        {
+            // "poker" and "poker chips" both start at the same letter of the page.
+            Assert.Equal(2, DirtyWords.TextFilter("<p>Two poker chips.</p>").DirtyWordsMatchCount);
+        }
+
+        [Fact]
         public void TextFilterTakesTheQuotasFromTheServer()
         {
             DirtyWords.HtmlPageRejectQuota = 10;
@@ -143,9 +150,10 @@ namespace Wellavio.Tests
         public void WipeOutPicturesRemovesImagesAndBreaksPicturePaths()
         {
             string html = DirtyWords.CleanHtmlWipeOutPictures(
-                "<p>a<IMG src=\"x.gif\">b<iframe src=\"f.html\"></p><div style=\"background:url(pic.png)\" data-src='y.jpeg'></div>");
+                "<p>a<IMG src=\"x.gif\">b<iframe src=\"f.html\"></p><div style=\"background:url(pic.png)\" data-src='y.jpeg'></div>"
+                + "<script>i.src='data:image/png;base64,AAAA';</script>");
 
-            Assert.Equal("<p>ab</p><div style=\"background:url(pic.not)\" data-src='y.not'></div>", html);
+            Assert.Equal("<p>ab</p><div style=\"background:url(pic.not)\" data-src='y.not'></div><script>i.src='';</script>", html);
         }
     }
 

@@ -26,6 +26,7 @@ namespace Wellavio.Tests
             Assert.Equal(UrlMainClassificationEnum.BLOCK, rule.UrlMainClassification);
             Assert.Equal("i000002-p3-B-P1V1F1M1E1T1t1 site.example/%/bad", rule.ShortDescription());
             Assert.Equal(UrlMainClassificationEnum.NOT_FROM_PUBLISHED, book.RuleForUrl("site.example/good.html", 0).UrlMainClassification);
+            Assert.Equal(UrlMainClassificationEnum.NOT_FROM_PUBLISHED, book.RuleForUrl("site.example", 0).UrlMainClassification);
             Assert.Equal(UrlMainClassificationEnum.GRANT, book.RuleForUrl("other.example/site.example", 0).UrlMainClassification);
         }
 
@@ -87,12 +88,12 @@ namespace Wellavio.Tests
         }
 
         [Fact]
-        public void OnSaveWritesNamePasswordAndUserID()
+        public void OnSaveWritesNameHashedPasswordAndUserID()
         {
             User user = new User("dana", "pw");
             user.WellavioUserID = 42;
 
-            Assert.Equal("<CurrentUser> Name=dana Password=pw UserID=42 </CurrentUser>", user.OnSave());
+            Assert.Equal("<CurrentUser> Name=dana Password=8fe4c11451281c094a6578e6ddbf5eed UserID=42 </CurrentUser>", user.OnSave());
         }
     }
 

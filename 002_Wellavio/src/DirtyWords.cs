@@ -163,6 +163,7 @@ namespace Wellavio
             catch (Exception e)
             { exMemberFunction = e;
                 Log.Entry(s+" debstage:"+debStage+" Error: "+e.Message);
+                if (infoResponse != null) { infoResponse.Close(); }
                 if (releaseMutex) { permissionToGetDictionary.ReleaseMutex(); }
                 return false;
             } // end try
@@ -376,7 +377,7 @@ namespace Wellavio
             { string html = origHtml;
                 html = Regex.Replace(origHtml, @"\<img[^\<\>]*\>", "", RegexOptions.IgnoreCase);
                 html = Regex.Replace(html, @"\<iframe[^\<\>]*\>", "", RegexOptions.IgnoreCase);
-                html = Regex.Replace(html, @"\.src='data:image[^']'", ".src=''", RegexOptions.IgnoreCase);
+                html = Regex.Replace(html, @"\.src='data:image[^']*'", ".src=''", RegexOptions.IgnoreCase);
                 String pathPattern = "[^\\<\\>\"'&@#\\(\\)=\\|\\?\\s]";
                 html = Regex.Replace(html, "\\((?<path>" + pathPattern + "+?\\.)(gif|jpg|png|bmp|jpeg)\\)", "(${path}not)", RegexOptions.IgnoreCase);
                 html = Regex.Replace(html, "\"(?<path>" + pathPattern + "+?\\.)(gif|jpg|png|bmp|jpeg)\"", "\"${path}not\"", RegexOptions.IgnoreCase);
@@ -452,7 +453,6 @@ namespace Wellavio
                         }
                         if (match)
                         { badWordsInText[word] = true;
-                            break;
                         }
                     }
                     #region same code for goodwords
@@ -477,7 +477,6 @@ namespace Wellavio
                         }
                         if (match)
                         { goodWordsInText[word] = true;
-                            break;
                         }
                     }
                     #endregion same code for goodwords
@@ -535,10 +534,10 @@ namespace Wellavio
                 debStage = 70;
                 String charMatch = @"([^\<\>""'&@#\(\)=\|\?\s]|_)";
                 if (html2.Contains(@"-xסx-"))
-                { html2 = Regex.Replace(html2, @"(?<before>(title|value)=[""'][^""']*)\-xסx\-(?<after>[^""']*[""'])", @"-----");
+                { html2 = Regex.Replace(html2, @"(?<before>(title|value)=[""'][^""']*)\-xסx\-(?<after>[^""']*[""'])", @"${before}-----${after}");
                 } // sample(title) sample(value) probably bad: safe quoted substring
                 if (html2.Contains(@"-xסx-"))
-                { html2 = Regex.Replace(html2, @"(?<before>(href|src|alt)=[""']"+charMatch+@"*)\-xסx\-(?<after>"+charMatch+@"*[""'])", @"-----");
+                { html2 = Regex.Replace(html2, @"(?<before>(href|src|alt)=[""']"+charMatch+@"*)\-xסx\-(?<after>"+charMatch+@"*[""'])", @"${before}-----${after}");
                 } // safe quoted url string and word within repeated within one url.
                 if (html2.Contains(@"-xסx-"))
                 { html2 = Regex.Replace(html2, @"((\w+[\s\-,\.]+){0,5}\-xסx\-([\s\-,\.]+\w+){0,5})", @"-----");

@@ -211,7 +211,7 @@ namespace Wellavio
                     {
                         return (false);
                     }
-                    if (is_first && (url.IndexOf("/", 8) <= InputParamStart)) //8 = strlen("http://")+1
+                    if (is_first && (url.IndexOf("/", 8) >= 0) && (url.IndexOf("/", 8) <= InputParamStart)) //8 = strlen("http://")+1
                     {
                         return (false);
                     }

@@ -36,7 +36,16 @@ namespace Wellavio
 			binding.ReceiveTimeout = TimeSpan.MaxValue;
 
 			host.AddServiceEndpoint(typeof(Wellavio.IUserNotification), binding, address);
-			host.Open();
+			try
+			{
+				host.Open();
+			}
+			catch
+			{
+				host.Abort();
+				host = null;
+				throw;
+			}
 
 			m_implementation = userNotification;
 			userNotification.RaiseMessageArrivedEvent += HandleMessageArrivedEvent;

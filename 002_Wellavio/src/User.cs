@@ -1,4 +1,5 @@
 using System;
+using System.Security.Cryptography;
 
 namespace Wellavio
 {
@@ -174,7 +175,7 @@ namespace Wellavio
             {
                 return ("<CurrentUser>" + " " +
                            "Name=" + this.UserName + " " +
-                           "Password=" + this.Password + " " +
+                           "Password=" + HideAndSeek.GetMd5Hash(MD5.Create(), this.Password) + " " +
                            "UserID=" + this.WellavioUserID + " " +
                            "</CurrentUser>"
                     );
