@@ -47,20 +47,26 @@ namespace Wellavio.Tests
             DateTime end = DateTime.Now.AddSeconds(seconds);
             while (DateTime.Now < end && !owner.HasExited)
             {
-                ProcessStartInfo info = new ProcessStartInfo("xwininfo", "-root -tree");
-                info.UseShellExecute = false;
-                info.RedirectStandardOutput = true;
-                info.StandardOutputEncoding = Encoding.UTF8;
-                using (Process xwininfo = Process.Start(info))
-                {
-                    string tree = xwininfo.StandardOutput.ReadToEnd();
-                    xwininfo.WaitForExit();
-                    if (tree.Contains("\"" + text + "\":"))
-                        return true;
-                }
+                if (X11("xwininfo", "-root -tree").Contains("\"" + text + "\":"))
+                    return true;
                 Thread.Sleep(500);
             }
             return false;
+        }
+
+        /// <summary>What an X11 tool of x11-utils prints.</summary>
+        public static string X11(string tool, string arguments)
+        {
+            ProcessStartInfo info = new ProcessStartInfo(tool, arguments);
+            info.UseShellExecute = false;
+            info.RedirectStandardOutput = true;
+            info.StandardOutputEncoding = Encoding.UTF8;
+            using (Process process = Process.Start(info))
+            {
+                string output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                return output;
+            }
         }
 
         public static void End(Process process)
@@ -85,6 +91,23 @@ namespace Wellavio.Tests
             {
                 Assert.True(WaitFormProcess.WaitForWindow("Saving", popup));
                 Assert.False(popup.HasExited);
+            }
+            finally
+            {
+                WaitFormProcess.End(popup);
+            }
+        }
+
+        [Fact]
+        public void PopupShowsWhileItFadesIn()
+        {
+            Process popup = WaitFormProcess.Start("/m#Fading");
+            try
+            {
+                Assert.True(WaitFormProcess.WaitForWindow("Fading", popup));
+                // The form keeps an opacity below full only while it fades in.
+                Assert.Contains("CARDINAL", WaitFormProcess.X11("xprop", "-name frmMesg _NET_WM_WINDOW_OPACITY"));
+                Assert.Contains("IsViewable", WaitFormProcess.X11("xwininfo", "-name Fading"));
             }
             finally
             {

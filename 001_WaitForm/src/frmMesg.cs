@@ -43,7 +43,10 @@ namespace WaitForm
 				{
 					this.lblMesg.Text = parts[1];
 				}
-				// 101 steps of 70 ms fade the form in over about 7 seconds, inside Load.
+				// Load runs before the form shows: it is hidden and shown again here, so that 101 steps
+				// of 70 ms fade it in where it can be seen, over about 7 seconds.
+				this.Hide();
+				this.Show();
 				for (int percent = 0; percent <= 100; percent++)
 				{
 					this.Opacity = percent / 100d;
@@ -54,6 +57,7 @@ namespace WaitForm
 			else
 			{
 				this.CheckPrevInstance(0);
+				global::Microsoft.VisualBasic.CompilerServices.ProjectData.EndApp();
 			}
 		}
 		
