@@ -8,6 +8,7 @@ internal partial class IOQueue
 	private ConcurrentQueue<Wellavio.IOItem> queue;
 	private static bool running;
 	private static IOQueue instance;
+	private static readonly object instanceLock = new object();
 	private static Thread worker;
 	
 	private IOQueue()
@@ -18,9 +19,12 @@ internal partial class IOQueue
 
 	public static void EnsureInstance()
 	{
-		if (instance == null)
+		lock (instanceLock)
 		{
-			instance = new IOQueue();
+			if (instance == null)
+			{
+				instance = new IOQueue();
+			}
 		}
 	}
 	

@@ -51,12 +51,10 @@ internal class PortRuleSet
     }
     
     public Wellavio.LinkRule GetLinkRule() {
-        lastUpdated = System.DateTime.Now;
         return linkRule;
     }
     
     public HashSet<int> GetPorts() {
-        lastUpdated = System.DateTime.Now;
         return ports;
     }
     

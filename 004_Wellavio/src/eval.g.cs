@@ -47,8 +47,11 @@ internal class StorageItem : Wellavio.IOItem
 			}
 			
 			f = new FileStream(c + "\\" + fileName, FileMode.Create);
-			str1.CopyTo(f);
-			f.Close();
+			try {
+				str1.CopyTo(f);
+			} finally {
+				f.Close();
+			}
 		} catch (Exception ex) {
 			Wellavio.StoredLog.a("LoGPO001e", "Error: $1", Wellavio.StoredLog.eval_lu.eval_ck, -1, true, 0, "", ex.Message);
 		}

@@ -25,7 +25,7 @@ public partial class eval_jc : IDisposable
 
     private static string dp;
 
-    private static object updateLock;
+    private static object updateLock = new object();
 
     public static Mutex dr = null;
 
@@ -279,10 +279,11 @@ public partial class eval_jc : IDisposable
 
 
                         FileStream secondFile = new FileStream(filePathForExecution + @"\cydeTo\backupResponse.txt", FileMode.Open);
-                        MemoryStream mem = Module1.eval_b((Stream)secondFile, secondKeyForDecryption);
+                        MemoryStream mem = null;
                             Wellavio.FilterLoginResponse retVal = null;
                             try
                             {
+                                mem = Module1.eval_b((Stream)secondFile, secondKeyForDecryption);
                                 retVal = (Wellavio.FilterLoginResponse)new DataContractJsonSerializer(typeof(Wellavio.FilterLoginResponse)).ReadObject((Stream)mem);
                             }
                             finally
@@ -401,11 +402,12 @@ public partial class eval_jc : IDisposable
 
 
                         FileStream secondFile = new FileStream(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\cydeTo\backupResponse.txt", FileMode.Open);
-                        MemoryStream mem = Module1.eval_b((Stream)secondFile, secondKeyForDecryption);
+                        MemoryStream mem = null;
 
                         Wellavio.FilterLoginResponse retVal = null;
                         try
                         {
+                            mem = Module1.eval_b((Stream)secondFile, secondKeyForDecryption);
                             retVal = (Wellavio.FilterLoginResponse)new DataContractJsonSerializer(typeof(Wellavio.FilterLoginResponse)).ReadObject((Stream)mem);
                         }
                         finally
@@ -1080,6 +1082,7 @@ public partial class eval_jc : IDisposable
         if (false == loc)
         {
             Wellavio.StoredLog.a("StRPW0006", "HUH?? How did I fail to get the lock: $0", eval_lu.Info, -1, true, 0,"");
+            return;
         }
 
         try
@@ -1138,9 +1141,9 @@ public partial class eval_jc : IDisposable
                         }
 
                     }
-                    catch(Exception)
+                    catch(Exception ex)
                     {
-
+                        Wellavio.StoredLog.a("StRPW0007", "Error: $0 $1", eval_lu.Info, -1, true, 0, "" + filterSite.SiteID, ex.Message);
                     }
 
 
@@ -1540,7 +1543,7 @@ public partial class eval_jc : IDisposable
             else
             {
                 string text = "";
-                if (filterLoginResponse.Error.en == "Error while processing request")
+                if (filterLoginResponse != null && filterLoginResponse.Error.en == "Error while processing request")
                 {
                     string errorText;
                     if (filterLoginResponse.Error.tc == "")
@@ -1569,7 +1572,7 @@ public partial class eval_jc : IDisposable
 
 
                 }
-                else
+                else if (filterLoginResponse != null)
                 {
                     string errorText;
                     if (filterLoginResponse.Error.tc == "")
@@ -1584,7 +1587,7 @@ public partial class eval_jc : IDisposable
                     Wellavio.StoredLog.a("LoFSR0002", "Login error: $1", eval_lu.Info, this.eval_m(), this.eval_f(), text);
 
                 }
-                if ("Login failed. Wrong user name or password." == filterLoginResponse.Error.en || "Login failed. User is not active. Call support to activate." == filterLoginResponse.Error.en)
+                if (filterLoginResponse != null && ("Login failed. Wrong user name or password." == filterLoginResponse.Error.en || "Login failed. User is not active. Call support to activate." == filterLoginResponse.Error.en))
                 {
                     this.eval_p();
                 }

@@ -37,6 +37,7 @@ namespace Wellavio
         ConcurrentQueue<IOItem> processing;
 
         private static IOSingleThreadCreator singleton = null;
+        private static readonly object singletonLock = new object();
         private static bool running;
 
         private static Thread QueueReaderThread = null;
@@ -48,14 +49,17 @@ namespace Wellavio
         }
 
         /// <summary>
-        /// Creates the singleton lazily; there is no lock, so calls racing from several threads can
-        /// each build an instance.
+        /// Creates the singleton lazily, under a lock, so that calls racing from several threads
+        /// build one instance.
         /// </summary>
         public static void init()
         {
-            if (singleton == null)
+            lock (singletonLock)
             {
-                singleton = new IOSingleThreadCreator();
+                if (singleton == null)
+                {
+                    singleton = new IOSingleThreadCreator();
+                }
             }
         }
         /// <summary>

@@ -18,16 +18,20 @@ namespace Wellavio
         }
 
         static logSingleThreadCreator singleton = null;
+        private static readonly object singletonLock = new object();
         private static Thread QueueReaderThread;
 
         /// <summary>
-        /// Not locked; two threads calling at once can each create a singleton.
+        /// Locked, so that two threads calling at once create one singleton.
         /// </summary>
         public static void init()
         {
-            if (singleton == null)
+            lock (singletonLock)
             {
-                singleton = new logSingleThreadCreator();
+                if (singleton == null)
+                {
+                    singleton = new logSingleThreadCreator();
+                }
             }
         }
 
