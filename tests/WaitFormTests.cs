@@ -84,30 +84,16 @@ namespace Wellavio.Tests
     public class WaitFormPopupTests
     {
         [Fact]
-        public void PopupShowsTheTextBetweenTheFirstAndSecondHash()
+        public void PopupShowsTheTextBetweenTheFirstAndSecondHashWhileItFadesIn()
         {
             Process popup = WaitFormProcess.Start("/m#Saving#files");
             try
             {
                 Assert.True(WaitFormProcess.WaitForWindow("Saving", popup));
-                Assert.False(popup.HasExited);
-            }
-            finally
-            {
-                WaitFormProcess.End(popup);
-            }
-        }
-
-        [Fact]
-        public void PopupShowsWhileItFadesIn()
-        {
-            Process popup = WaitFormProcess.Start("/m#Fading");
-            try
-            {
-                Assert.True(WaitFormProcess.WaitForWindow("Fading", popup));
                 // The form keeps an opacity below full only while it fades in.
                 Assert.Contains("CARDINAL", WaitFormProcess.X11("xprop", "-name frmMesg _NET_WM_WINDOW_OPACITY"));
-                Assert.Contains("IsViewable", WaitFormProcess.X11("xwininfo", "-name Fading"));
+                Assert.Contains("IsViewable", WaitFormProcess.X11("xwininfo", "-name Saving"));
+                Assert.False(popup.HasExited);
             }
             finally
             {
