@@ -73,7 +73,6 @@ namespace Wellavio
             byte[] key16 = null;
             MD5CryptoServiceProvider md5 = null;
             byte[] unhashed16 = null;
-            byte[] hashed16 = null;
             MemoryStream plaintextStream = null;
             CryptoStream psDecryptStream = null;
             String plaintext = null;
@@ -198,7 +197,7 @@ namespace Wellavio
                 if (badWordsListUTF16UrlEncoded != null)
                 { return badWordsListUTF16UrlEncoded;
                 }
-                List<string> newWordList = new List<string>(new List<string>());
+                List<string> newWordList = new List<string>();
                 string[] badWords = BadWordsUTF16();
                 foreach (string badword in badWords)
                 {
@@ -256,12 +255,12 @@ namespace Wellavio
                 if (goodWordsListUTF16UrlEncoded != null)
                 { return goodWordsListUTF16UrlEncoded;
                 }
-                List<string> newWordList = new List<string>(new List<string>());
-                string[] badWords = GoodWordsUTF16();
-                foreach (string badword in badWords)
+                List<string> newWordList = new List<string>();
+                string[] goodWords = GoodWordsUTF16();
+                foreach (string goodword in goodWords)
                 {
                     string s1;
-                    s1 = HttpUtility.UrlEncode(badword).ToUpper(); // upper-case hex, as the Hebrew letters below are written
+                    s1 = HttpUtility.UrlEncode(goodword).ToUpper(); // upper-case hex, as the Hebrew letters below are written
                     s1 = s1.Replace("%D7%9E", @"%D7(%9E|%9D)"); // Hebrew m, v(707)
                     s1 = s1.Replace("%D7%9D", @"%D7(%9E|%9D)"); // Hebrew m, f(3DD)
                     s1 = s1.Replace("%D7%A0", @"%D7(%A0|%9F)"); // Hebrew n, v
@@ -303,12 +302,12 @@ namespace Wellavio
                 #region Look for net or -net
                 string[] netWords = GoodWordsListUTF16UrlEncoded();
 
-                foreach (string badword2 in netWords)
-                { string extBadWord2 = badword2.Replace("+", addlSufix + @"(\+|_|%20)" + @"(%d7%94)?");
-                    string bigMatch2 = addlPrefix + extBadWord2 + addlSufix;
-                    String netBadPattern = "(?<net>"+bigMatch2+")";
-                    netBadPattern = @"(^|[^\w%]|%[0-8][0-9a-f])"+netBadPattern+@"([^\w%]|%[0-8][0-9a-f]|$)";
-                    MatchCollection netMatches = new Regex(netBadPattern, RegexOptions.IgnoreCase).Matches(newHtml);
+                foreach (string netWord in netWords)
+                { string extNetWord = netWord.Replace("+", addlSufix + @"(\+|_|%20)" + @"(%d7%94)?");
+                    string bigNetMatch = addlPrefix + extNetWord + addlSufix;
+                    String netPattern = "(?<net>"+bigNetMatch+")";
+                    netPattern = @"(^|[^\w%]|%[0-8][0-9a-f])"+netPattern+@"([^\w%]|%[0-8][0-9a-f]|$)";
+                    MatchCollection netMatches = new Regex(netPattern, RegexOptions.IgnoreCase).Matches(newHtml);
                     string workHtml = newHtml;
                     foreach (Match m in netMatches)
                     {
@@ -325,7 +324,7 @@ namespace Wellavio
                 #endregion
 
                 #region Look for bad words
-                List<string> foundWords = new List<string>(new List<string>());
+                List<string> foundWords = new List<string>();
                 string[] badWords = BadWordsListUTF16UrlEncoded();
                 foreach (string badword in badWords)
                 {
@@ -401,20 +400,20 @@ namespace Wellavio
                 debStage = 20;
                 Dictionary<char, List<string>> utf16Dictionary1 = new Dictionary<char, List<string>>();
                 string[] words1 = BadWordsUTF16();
-                foreach (string word18 in words1)
-                { if (!utf16Dictionary1.ContainsKey(word18.ToUpper()[0]))
-                    { utf16Dictionary1[word18.ToUpper()[0]] = new List<string>();
+                foreach (string badWord in words1)
+                { if (!utf16Dictionary1.ContainsKey(badWord.ToUpper()[0]))
+                    { utf16Dictionary1[badWord.ToUpper()[0]] = new List<string>();
                     }
-                    utf16Dictionary1[word18.ToUpper()[0]].Add(word18);
+                    utf16Dictionary1[badWord.ToUpper()[0]].Add(badWord);
                 }
 
                 Dictionary<char, List<string>> utf16Dictionary2 = new Dictionary<char, List<string>>();
                 string[] words2 = GoodWordsUTF16();
-                foreach (string word28 in words2)
-                { if (!utf16Dictionary2.ContainsKey(word28.ToUpper()[0]))
-                    { utf16Dictionary2[word28.ToUpper()[0]] = new List<string>();
+                foreach (string goodWord in words2)
+                { if (!utf16Dictionary2.ContainsKey(goodWord.ToUpper()[0]))
+                    { utf16Dictionary2[goodWord.ToUpper()[0]] = new List<string>();
                     }
-                    utf16Dictionary2[word28.ToUpper()[0]].Add(word28);
+                    utf16Dictionary2[goodWord.ToUpper()[0]].Add(goodWord);
                 }
 
                 #region Collecting in refs and sames
@@ -425,8 +424,8 @@ namespace Wellavio
                 { badWordsInText[word] = false;
                 }
                 Dictionary<String, bool> goodWordsInText = new Dictionary<String, bool>();
-                String[] words28 = GoodWordsUTF16();
-                foreach (String word in words28)
+                String[] goodWords = GoodWordsUTF16();
+                foreach (String word in goodWords)
                 { goodWordsInText[word] = false;
                 }
                 String html = origHtml.ToUpper();
@@ -496,21 +495,21 @@ namespace Wellavio
                 String addlPrefix = @"(מ|ש|ה|ו|כ|ל|ב|שה|מה|וה|ול)?";
                 String addlSufix = @"(s|es|y|ual|iest|ing|יות|י|יים|ית|ים|ות)?";
                 String html2 = origHtml;
-                String[] hteniWords = GoodWordsUTF16();
-                foreach (String hteniWord in hteniWords)
+                String[] netWords = GoodWordsUTF16();
+                foreach (String netWord in netWords)
                 {
-                    if (!goodWordsInText[hteniWord])
+                    if (!goodWordsInText[netWord])
                     {
                         continue;
                     }
-                    foreach (Match m in new Regex(@"\b"+addlPrefix+hteniWord.Replace(" ",addlSufix+@"[\s_\-][ה]?")+addlSufix+@"\b", RegexOptions.IgnoreCase).Matches(origHtml))
+                    foreach (Match m in new Regex(@"\b"+addlPrefix+netWord.Replace(" ",addlSufix+@"[\s_\-][ה]?")+addlSufix+@"\b", RegexOptions.IgnoreCase).Matches(origHtml))
                     { // Replace the words in the html with masked versions
                         html2 = Regex.Replace(html2, @"\b"+m.Value+@"\b", Hide(m.Value));
                     }
                 }
             #region Original code
                 Int32 badWordCount = 0;
-                List<String> wordsFoundList = new List<string>(new List<String>());
+                List<String> wordsFoundList = new List<string>();
                 
                 words2 = BadWordsUTF16();
                 foreach (String word2 in words2)
@@ -523,8 +522,7 @@ namespace Wellavio
                     MatchCollection matches2 = new Regex(pattern2, RegexOptions.IgnoreCase).Matches(origHtml);
                     if (matches2.Count > 0)
                     {
-                        int num = matches2.Count;
-                        wordsFoundList.Add(word2 + "(" + num + ")");
+                        wordsFoundList.Add(word2 + "(" + matches2.Count + ")");
                         badWordCount += matches2.Count;
                         html2 = Regex.Replace(html2, pattern2, "-xסx-", RegexOptions.IgnoreCase);
                     }
@@ -551,7 +549,7 @@ namespace Wellavio
                 { foreach (string word2 in wordsFoundList)
                     { wordsFoundListStr += " " + word2; }
                 }
-                int n = badWordCount; Log.DebugEntry(s + debStage + " SessionID:" + sessionID + " Bad Word Count:" + n.ToString("D3") + " found:" + wordsFoundListStr);
+                Log.DebugEntry(s + debStage + " SessionID:" + sessionID + " Bad Word Count:" + badWordCount.ToString("D3") + " found:" + wordsFoundListStr);
                 // Dump the processed html to a file
                 DumpStringToFile(html2, "html after text filter");
 
@@ -606,14 +604,14 @@ namespace Wellavio
         /// </summary>
         static private string Hide(string orig)
         {
-            string hiddenTeni = "[lלl]";
-            string markedUp = hiddenTeni;
+            string marker = "[lלl]";
+            string markedUp = marker;
             if (0 < orig.Length)
             {
                 int i = 0;
                 do
                 {
-                    markedUp = markedUp + orig[i] + hiddenTeni;
+                    markedUp = markedUp + orig[i] + marker;
                     ++i;
                 }
                 while (i < orig.Length);
