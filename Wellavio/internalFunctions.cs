@@ -32,14 +32,14 @@ public class internalFunctions : IDisposable
             List<Match> SrcTagMatches = new List<Match>();
             // The attribute name and the value both capture into group 1. Groups[1].Captures holds
             // the name then the value, and Groups[1].Value is the value.
-            string regExSingle = "(?i)<" + tag + @"\s+[^>]*(?<1>src|flashvars|value)\s*=\s*\\?\"""
+            string regExDoubleQuoted = "(?i)<" + tag + @"\s+[^>]*(?<1>src|flashvars|value)\s*=\s*\\?\"""
                     + @"(?<1>[^""]*)\\?""[^>]*>";
-            string regExDouble = "(?i)<" + tag + @"\s+[^>]*(?<1>src|flashvars|value)\s*=\s*\'"
+            string regExSingleQuoted = "(?i)<" + tag + @"\s+[^>]*(?<1>src|flashvars|value)\s*=\s*\'"
                     + @"(?<1>[^']*)\'[^>]*>";
-            Regex aTagReg = new Regex(regExSingle);
+            Regex aTagReg = new Regex(regExDoubleQuoted);
             Match srcTagMatch = aTagReg.Match(html);
             if (srcTagMatch.Success) SrcTagMatches.Add(srcTagMatch);
-            aTagReg = new Regex(regExDouble);
+            aTagReg = new Regex(regExSingleQuoted);
             srcTagMatch = aTagReg.Match(html);
             if (srcTagMatch.Success) SrcTagMatches.Add(srcTagMatch);
             // This is always true, so an empty list comes back when nothing matched.
@@ -63,12 +63,12 @@ public class internalFunctions : IDisposable
         {
             if (html == "") return null;
             List<Match> SrcTagMatches = new List<Match>();
-            string regExSingle = "(?i)<(link|script)\\s+[^>]*(?<1>src|href)\\s*=\\s*\\\"(?<1>[^\"]*)\\\"[^>]*>";
-            string regExDouble = "(?i)<(link|script)\\s+[^>]*(?<1>src|href)\\s*=\\s*\\'(?<1>[^']*)\\'[^>]*>";
-            Regex aTagReg = new Regex(regExSingle);
+            string regExDoubleQuoted = "(?i)<(link|script)\\s+[^>]*(?<1>src|href)\\s*=\\s*\\\"(?<1>[^\"]*)\\\"[^>]*>";
+            string regExSingleQuoted = "(?i)<(link|script)\\s+[^>]*(?<1>src|href)\\s*=\\s*\\'(?<1>[^']*)\\'[^>]*>";
+            Regex aTagReg = new Regex(regExDoubleQuoted);
             Match srcTagMatch = aTagReg.Match(html);
             if (srcTagMatch.Success) SrcTagMatches.Add(srcTagMatch);
-            aTagReg = new Regex(regExDouble);
+            aTagReg = new Regex(regExSingleQuoted);
             srcTagMatch = aTagReg.Match(html);
             if (srcTagMatch.Success) SrcTagMatches.Add(srcTagMatch);
             if (SrcTagMatches.Count > -1) return SrcTagMatches;
@@ -93,18 +93,18 @@ public class internalFunctions : IDisposable
             List<Match> SrcTagMatches = new List<Match>();
             // Group 1 captures keywords or description first, then the content text, so
             // Groups[1].Value is the content.
-            string regExSingle = "(?i)<meta\\s+[^>]*name\\s*=\\s*\\\""
+            string regExDoubleQuoted = "(?i)<meta\\s+[^>]*name\\s*=\\s*\\\""
                                 + @"\s*(?<1>keywords|description)\s*\"""
                                 + @"[^>]*\s+[^>]*content\s*=\s*\""(?<1>[^\"""
                                 + @"]*)\""[^>]*>";
-            string regExDouble = "(?i)<meta\\s+[^>]*name\\s*=\\s*\\\'"
+            string regExSingleQuoted = "(?i)<meta\\s+[^>]*name\\s*=\\s*\\\'"
                                 + @"\s*(?<1>keywords|description)\s*\'"
                                 + @"[^>]*\s+[^>]*content\s*=\s*\'(?<1>[^'"
                                 + @"]*)\'[^>]*>";
-            Regex aTagReg = new Regex(regExSingle);
+            Regex aTagReg = new Regex(regExDoubleQuoted);
             Match srcTagMatch = aTagReg.Match(html);
             if (srcTagMatch.Success) SrcTagMatches.Add(srcTagMatch);
-            aTagReg = new Regex(regExDouble);
+            aTagReg = new Regex(regExSingleQuoted);
             srcTagMatch = aTagReg.Match(html);
             if (srcTagMatch.Success) SrcTagMatches.Add(srcTagMatch);
             if (SrcTagMatches.Count > -1) return SrcTagMatches;
@@ -127,15 +127,15 @@ public class internalFunctions : IDisposable
         {
             if (html == "") return null;
             List<Match> SrcTagMatches = new List<Match>();
-            string regExSingle = "(?i)<meta\\s+[^>]*content\\s*=\\s*\\\""
+            string regExDoubleQuoted = "(?i)<meta\\s+[^>]*content\\s*=\\s*\\\""
                                 + @"(?<1>[^\""" + @"]*)\""[^>]*\s+[^>]*name\s*=\s*\""\s*(?<1>keywords|"
                                 + @"description)\s*\""[^>]*>";
-            string regExDouble = "(?i)<meta\\s+[^>]*content\\s*=\\s*\\\'(?<1>[^'" + @"]*)\'[^>]*\s+[^>]*name\s*=\s*\'\s*(?<1>keywords|"
+            string regExSingleQuoted = "(?i)<meta\\s+[^>]*content\\s*=\\s*\\\'(?<1>[^'" + @"]*)\'[^>]*\s+[^>]*name\s*=\s*\'\s*(?<1>keywords|"
                                 + @"description)\s*\'[^>]*>";
-            Regex aTagReg = new Regex(regExSingle);
+            Regex aTagReg = new Regex(regExDoubleQuoted);
             Match srcTagMatch = aTagReg.Match(html);
             if (srcTagMatch.Success) SrcTagMatches.Add(srcTagMatch);
-            aTagReg = new Regex(regExDouble);
+            aTagReg = new Regex(regExSingleQuoted);
             srcTagMatch = aTagReg.Match(html);
             if (srcTagMatch.Success) SrcTagMatches.Add(srcTagMatch);
             if (SrcTagMatches.Count > -1) return SrcTagMatches;
@@ -158,43 +158,43 @@ public class internalFunctions : IDisposable
         {
             if (html == "") return null;
             List<Match> SrcTagMatches = new List<Match>();
-            string regExImgSingleAltSrc0 = "(?i)<img[^>]*" + @"\s+(?<1>alt|src)\s*=\s*\""\s*(?<1>[^\""" + @"]*)\s*\""[^>]*" + @"\s+(?<1>alt|src)\s*=\s*\""(?<1>[^\""" + @"]*)\""[^>]*>";
-            string regExImgDoubleAltSrc0 = "(?i)<img[^>]*" + @"\s+(?<1>alt|src)\s*=\s*[\'\""]\s*(?<1>[^'^\""]" + @"*)\s*[\'\""][^>]*" + @"\s+(?<1>alt|src)\s*=\s*[\'\""](?<1>[^'^\""]" + @"*)[\'\""][^>]*>";
-            string regExImgSingleAltSrc = "(?i)<img[^>]*" + @"\s+(?<1>src|title)\s*=\s*\""\s*(?<1>[^\""" + @"]*)\s*\""[^>]*" + @"\s+(?<1>src|title)\s*=\s*\""(?<1>[^\""" + @"]*)\""[^>]*>";
-            string regExImgDoubleAltSrc = "(?i)<img[^>]*" + @"\s+(?<1>src|title)\s*=\s*\'\s*(?<1>[^']" + @"*)\s*\'[^>]*" + @"\s+(?<1>src|title)\s*=\s*\'(?<1>[^']" + @"*)\'[^>]*>";
-            string regExAreaSingleAltSrc0 = "(?i)<area[^>]*" + @"\s+(?<1>alt|src)\s*=\s*\""\s*(?<1>[^\""" + @"]*)\s*\""[^>]*" + @"\s+(?<1>alt|src)\s*=\s*\""(?<1>[^\""" + @"]*)\""[^>]*>";
-            string regExAreaDoubleAltSrc0 = "(?i)<area[^>]*" + @"\s+(?<1>alt|src)\s*=\s*\'\s*(?<1>[^']" + @"*)\s*\'[^>]*" + @"\s+(?<1>alt|src)\s*=\s*\'(?<1>[^']" + @"*)\'[^>]*>";
+            string regExImgDoubleQuotedAltSrc = "(?i)<img[^>]*" + @"\s+(?<1>alt|src)\s*=\s*\""\s*(?<1>[^\""" + @"]*)\s*\""[^>]*" + @"\s+(?<1>alt|src)\s*=\s*\""(?<1>[^\""" + @"]*)\""[^>]*>";
+            string regExImgAnyQuotedAltSrc = "(?i)<img[^>]*" + @"\s+(?<1>alt|src)\s*=\s*[\'\""]\s*(?<1>[^'^\""]" + @"*)\s*[\'\""][^>]*" + @"\s+(?<1>alt|src)\s*=\s*[\'\""](?<1>[^'^\""]" + @"*)[\'\""][^>]*>";
+            string regExImgDoubleQuotedSrcTitle = "(?i)<img[^>]*" + @"\s+(?<1>src|title)\s*=\s*\""\s*(?<1>[^\""" + @"]*)\s*\""[^>]*" + @"\s+(?<1>src|title)\s*=\s*\""(?<1>[^\""" + @"]*)\""[^>]*>";
+            string regExImgSingleQuotedSrcTitle = "(?i)<img[^>]*" + @"\s+(?<1>src|title)\s*=\s*\'\s*(?<1>[^']" + @"*)\s*\'[^>]*" + @"\s+(?<1>src|title)\s*=\s*\'(?<1>[^']" + @"*)\'[^>]*>";
+            string regExAreaDoubleQuotedAltSrc = "(?i)<area[^>]*" + @"\s+(?<1>alt|src)\s*=\s*\""\s*(?<1>[^\""" + @"]*)\s*\""[^>]*" + @"\s+(?<1>alt|src)\s*=\s*\""(?<1>[^\""" + @"]*)\""[^>]*>";
+            string regExAreaSingleQuotedAltSrc = "(?i)<area[^>]*" + @"\s+(?<1>alt|src)\s*=\s*\'\s*(?<1>[^']" + @"*)\s*\'[^>]*" + @"\s+(?<1>alt|src)\s*=\s*\'(?<1>[^']" + @"*)\'[^>]*>";
             // These src-only patterns pick up images without alt or title, keyed on a '-', '+',
             // '_' or '%' in the source.
-            string regExImgEmptyAlt = "(?i)<img[^>]*" + @"\s+(?<1>src)\s*=\s*\'\s*(?<1>[^']*-[^']" + @"*)\s*\'[^>]*>";
-            string regExImgEmptyAlt0 = "(?i)<img[^>]*" + @"\s+(?<1>src)\s*=\s*\""\s*(?<1>[^\""" + @"]*[-+_%][^\""" + @"]*)\s*\""[^>]*>";
-            Regex imgRegSingle = new Regex(regExImgSingleAltSrc0);
-            Match imgTagSingleMatch = imgRegSingle.Match(html);
-            if (imgTagSingleMatch.Success) SrcTagMatches.Add(imgTagSingleMatch);
-            imgRegSingle = new Regex(regExImgDoubleAltSrc0);
-            imgTagSingleMatch = imgRegSingle.Match(html);
-            if (imgTagSingleMatch.Success) SrcTagMatches.Add(imgTagSingleMatch);
-            imgRegSingle = new Regex(regExImgSingleAltSrc);
-            imgTagSingleMatch = imgRegSingle.Match(html);
-            if (imgTagSingleMatch.Success) SrcTagMatches.Add(imgTagSingleMatch);
-            imgRegSingle = new Regex(regExImgDoubleAltSrc);
-            imgTagSingleMatch = imgRegSingle.Match(html);
-            if (imgTagSingleMatch.Success) SrcTagMatches.Add(imgTagSingleMatch);
+            string regExImgEmptyAltSingleQuoted = "(?i)<img[^>]*" + @"\s+(?<1>src)\s*=\s*\'\s*(?<1>[^']*-[^']" + @"*)\s*\'[^>]*>";
+            string regExImgEmptyAltDoubleQuoted = "(?i)<img[^>]*" + @"\s+(?<1>src)\s*=\s*\""\s*(?<1>[^\""" + @"]*[-+_%][^\""" + @"]*)\s*\""[^>]*>";
+            Regex imgReg = new Regex(regExImgDoubleQuotedAltSrc);
+            Match imgTagMatch = imgReg.Match(html);
+            if (imgTagMatch.Success) SrcTagMatches.Add(imgTagMatch);
+            imgReg = new Regex(regExImgAnyQuotedAltSrc);
+            imgTagMatch = imgReg.Match(html);
+            if (imgTagMatch.Success) SrcTagMatches.Add(imgTagMatch);
+            imgReg = new Regex(regExImgDoubleQuotedSrcTitle);
+            imgTagMatch = imgReg.Match(html);
+            if (imgTagMatch.Success) SrcTagMatches.Add(imgTagMatch);
+            imgReg = new Regex(regExImgSingleQuotedSrcTitle);
+            imgTagMatch = imgReg.Match(html);
+            if (imgTagMatch.Success) SrcTagMatches.Add(imgTagMatch);
             // Order matters here. Moving the area patterns above this return would mix area
             // results into pages that have img tags.
             if (SrcTagMatches.Count > 0) return SrcTagMatches;
-            imgRegSingle = new Regex(regExAreaSingleAltSrc0);
-            imgTagSingleMatch = imgRegSingle.Match(html);
-            if (imgTagSingleMatch.Success) SrcTagMatches.Add(imgTagSingleMatch);
-            imgRegSingle = new Regex(regExAreaDoubleAltSrc0);
-            imgTagSingleMatch = imgRegSingle.Match(html);
-            if (imgTagSingleMatch.Success) SrcTagMatches.Add(imgTagSingleMatch);
-            imgRegSingle = new Regex(regExImgEmptyAlt);
-            imgTagSingleMatch = imgRegSingle.Match(html);
-            if (imgTagSingleMatch.Success) SrcTagMatches.Add(imgTagSingleMatch);
-            imgRegSingle = new Regex(regExImgEmptyAlt0);
-            imgTagSingleMatch = imgRegSingle.Match(html);
-            if (imgTagSingleMatch.Success) SrcTagMatches.Add(imgTagSingleMatch);
+            imgReg = new Regex(regExAreaDoubleQuotedAltSrc);
+            imgTagMatch = imgReg.Match(html);
+            if (imgTagMatch.Success) SrcTagMatches.Add(imgTagMatch);
+            imgReg = new Regex(regExAreaSingleQuotedAltSrc);
+            imgTagMatch = imgReg.Match(html);
+            if (imgTagMatch.Success) SrcTagMatches.Add(imgTagMatch);
+            imgReg = new Regex(regExImgEmptyAltSingleQuoted);
+            imgTagMatch = imgReg.Match(html);
+            if (imgTagMatch.Success) SrcTagMatches.Add(imgTagMatch);
+            imgReg = new Regex(regExImgEmptyAltDoubleQuoted);
+            imgTagMatch = imgReg.Match(html);
+            if (imgTagMatch.Success) SrcTagMatches.Add(imgTagMatch);
             if (SrcTagMatches.Count > -1) return SrcTagMatches;
             else return null;
         }
@@ -219,14 +219,14 @@ public class internalFunctions : IDisposable
             // Up to two matches per term, so the list may hold duplicates when terms overlap.
             foreach (string m in terms)
             {
-                string regExSingle = "(?i)<link\\s+[^>]*rel\\s*=\\s*.?" + m + @"[^>]*href\s*="
+                string regExDoubleQuoted = "(?i)<link\\s+[^>]*rel\\s*=\\s*.?" + m + @"[^>]*href\s*="
                                 + @"\s*\""(?<1>[^\""]*)\""[^>]*>";
-                string regExDouble = "(?i)<link\\s+[^>]*rel\\s*=\\s*.?" + m + @"[^>]*href\s*="
+                string regExSingleQuoted = "(?i)<link\\s+[^>]*rel\\s*=\\s*.?" + m + @"[^>]*href\s*="
                                     + @"\s*\'(?<1>[^']*)\'[^>]*>";
-                Regex aTagReg = new Regex(regExSingle);
+                Regex aTagReg = new Regex(regExDoubleQuoted);
                 Match linkTagMatch = aTagReg.Match(html);
                 if (linkTagMatch.Success) LinkTagMatches.Add(linkTagMatch);
-                aTagReg = new Regex(regExDouble);
+                aTagReg = new Regex(regExSingleQuoted);
                 linkTagMatch = aTagReg.Match(html);
                 if (linkTagMatch.Success) LinkTagMatches.Add(linkTagMatch);
             }
@@ -302,8 +302,8 @@ public class internalFunctions : IDisposable
      /// Decimal digits, e.g. "&amp;#65;" gives "A".
      /// </summary>
      public static string ReplaceASCIIDecimal(Match m) {
-        string hexNumberText = m.Groups["Value"].Value;
-        return Convert.ToChar(Convert.ToInt32(hexNumberText, 10)) + "";
+        string numberText = m.Groups["Value"].Value;
+        return Convert.ToChar(Convert.ToInt32(numberText, 10)) + "";
      }
      
      public static string DecodeEncodedNonAsciiCharacters(string value) {
