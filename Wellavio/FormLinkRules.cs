@@ -9,7 +9,6 @@ using System.Web;
 using System.Web.Script.Serialization;
 using System.Management;
 using System.Net.Sockets;
-using System.Collections.Generic;
 namespace Wellavio{
 	internal class tunemimeRule : LinkRule {
 		

@@ -12,11 +12,10 @@ namespace Wellavio
 
         public ProxyDetails()
         {
-            string value = "";
-            address = value;
-            port = value;
-            user = value;
-            password = value;
+            address = "";
+            port = "";
+            user = "";
+            password = "";
         }
     }
 }

@@ -91,10 +91,9 @@ namespace Wellavio
                 rule.UrlPattern = rule.UrlPattern.ToLower();
                 this.mRules.Add(rule);
                 rule.index = this.mRules.Count;
-                int ruleMaxP = rule.Priority;
-                if (this.MaxPriority < ruleMaxP)
+                if (this.MaxPriority < rule.Priority)
                 {
-                    this.MaxPriority = ruleMaxP;
+                    this.MaxPriority = rule.Priority;
                 }
                 Log.DebugEntry(loggingFunctionnName + loggingID + " " + "Added rule " + rule.ShortDescription());
             }
@@ -178,8 +177,7 @@ namespace Wellavio
 
                 if (url == "")
                 {
-                    string emptyString = "";
-                    if (pattern.Replace("%", emptyString) == emptyString)
+                    if (pattern.Replace("%", "") == "")
                         return (true);
                     else
                         return (false);

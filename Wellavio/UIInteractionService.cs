@@ -30,9 +30,8 @@ namespace Wellavio
 			// Create NamedPipe binding
 			String address = "net.pipe://localhost/nativusernotification";
 			NetNamedPipeBinding binding = new NetNamedPipeBinding(NetNamedPipeSecurityMode.None);
-			System.ServiceModel.NetNamedPipeSecurity security_wrapper = binding.Security;
-			security_wrapper.Mode = System.ServiceModel.NetNamedPipeSecurityMode.Transport;
-			security_wrapper.Transport.ProtectionLevel = System.Net.Security.ProtectionLevel.EncryptAndSign;
+			binding.Security.Mode = NetNamedPipeSecurityMode.Transport;
+			binding.Security.Transport.ProtectionLevel = System.Net.Security.ProtectionLevel.EncryptAndSign;
 			binding.ReceiveTimeout = TimeSpan.MaxValue;
 
 			host.AddServiceEndpoint(typeof(Wellavio.IUserNotification), binding, address);

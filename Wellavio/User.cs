@@ -148,7 +148,6 @@ namespace Wellavio
             User newUser = null;
             string loggingFunctionnName = "UsN3S";
             int loggingID = 0;
-            Exception Error = null;
 
             try
             {
@@ -161,8 +160,7 @@ namespace Wellavio
             }
             catch (Exception e)
             {
-                Error = e;
-                Log.Entry(loggingFunctionnName + loggingID + " " + Error.Message);
+                Log.Entry(loggingFunctionnName + loggingID + " " + e.Message);
             }
         }
 

@@ -16,10 +16,8 @@ namespace Wellavio
         {
 			try
 			{
-				{
-					IUserNotificationCallback context = callback;
-					if (context != null) { context.ReverseMessage(message); }
-				}
+				IUserNotificationCallback context = callback;
+				if (context != null) { context.ReverseMessage(message); }
 			}
 			catch (Exception e)
 			{

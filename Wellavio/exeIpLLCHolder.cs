@@ -10,7 +10,6 @@ using System.Web.Script.Serialization;
 using Microsoft.Win32;
 using System.Management;
 using System.Net.Sockets;
-using System.Collections.Generic;
 using System.Web.Caching;
 using System.Runtime;
 using System.Timers;
