@@ -3,21 +3,10 @@ namespace WaitForm
 	public partial class frmMesg
 	{
 		private long TheTimeLength;
-		private static global::System.Collections.Generic.List<global::System.WeakReference> __ENCList = new global::System.Collections.Generic.List<global::System.WeakReference>();
 		
 		public frmMesg()
 		{
 			this.Load += new global::System.EventHandler(this.frmMesg_Load);
-			global::System.Collections.Generic.List<global::System.WeakReference> list = __ENCList;
-			global::System.Threading.Monitor.Enter(list);
-			try
-			{
-				__ENCList.Add(new global::System.WeakReference(this));
-			}
-			finally
-			{
-				global::System.Threading.Monitor.Exit(list);
-			}
 			this.TheTimeLength = 0L;
 			this.InitializeComponent();
 		}
@@ -67,10 +56,8 @@ namespace WaitForm
 			{
 				return this.App_PrevInstance(mode);
 			}
-			catch (global::System.Exception ex)
+			catch (global::System.Exception)
 			{
-				global::Microsoft.VisualBasic.CompilerServices.ProjectData.SetProjectError(ex);
-				global::Microsoft.VisualBasic.CompilerServices.ProjectData.ClearProjectError();
 			}
 			return false;
 		}

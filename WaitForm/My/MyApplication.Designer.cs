@@ -4,8 +4,6 @@ namespace WaitForm.My
 [global::System.CodeDom.Compiler.GeneratedCodeAttribute("MyTemplate", "8.0.0.0")]
 internal class MyApplication : global::Microsoft.VisualBasic.ApplicationServices.WindowsFormsApplicationBase
 {
-	private static global::System.Collections.Generic.List<global::System.WeakReference> __ENCList = new global::System.Collections.Generic.List<global::System.WeakReference>();
-	
 	[global::System.STAThreadAttribute()]
 	[global::System.Diagnostics.DebuggerHidden()]
 	[global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
@@ -24,16 +22,6 @@ internal class MyApplication : global::Microsoft.VisualBasic.ApplicationServices
 	[global::System.Diagnostics.DebuggerStepThrough()]
 	public MyApplication() : base(global::Microsoft.VisualBasic.ApplicationServices.AuthenticationMode.Windows)
 	{
-		global::System.Collections.Generic.List<global::System.WeakReference> a = __ENCList;
-		global::System.Threading.Monitor.Enter(a);
-		try
-		{
-			__ENCList.Add(new global::System.WeakReference(this));
-		}
-		finally 
-		{
-			global::System.Threading.Monitor.Exit(a);
-		}
 		this.IsSingleInstance = false;
 		this.EnableVisualStyles = true;
 		this.SaveMySettingsOnExit = true;

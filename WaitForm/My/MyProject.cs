@@ -38,7 +38,7 @@ internal sealed class MyProject
 			{
 				// Only Nothing may be assigned; assigning the current instance does nothing, and
 				// Nothing disposes the form so the next read creates a new one.
-				if ((object)value == (object)this.m_frmMesg)
+				if (value == this.m_frmMesg)
 				{
 					return;
 				}
@@ -53,13 +53,7 @@ internal sealed class MyProject
 		[global::System.Diagnostics.DebuggerHidden()]
 		private static T Create__Instance__<T>(T Instance) where T: global::System.Windows.Forms.Form, new()
 		{
-			bool SetProjectError(global::System.Exception exception)
-			{
-				global::Microsoft.VisualBasic.CompilerServices.ProjectData.SetProjectError(exception);
-				return true;
-			}
-			
-			if ((object)Instance == null || Instance.IsDisposed)
+			if (Instance == null || Instance.IsDisposed)
 			{
 				if (m_FormBeingCreated != null)
 				{
@@ -80,7 +74,7 @@ internal sealed class MyProject
 					{
 						return new T();
 					}
-					catch (global::System.Reflection.TargetInvocationException ex) when (SetProjectError(ex) && ex.InnerException != null)
+					catch (global::System.Reflection.TargetInvocationException ex) when (ex.InnerException != null)
 					{
 						text = global::Microsoft.VisualBasic.CompilerServices.Utils.GetResourceString("WinForms_SeeInnerException", new string[]
 						{
@@ -114,7 +108,7 @@ internal sealed class MyProject
 		[global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
 		public override bool Equals(object o)
 		{
-			return base.Equals(global::System.Runtime.CompilerServices.RuntimeHelpers.GetObjectValue(o));
+			return base.Equals(o);
 		}
 		[global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
 		public override int GetHashCode()
@@ -147,7 +141,7 @@ internal sealed class MyProject
 		[global::System.Diagnostics.DebuggerHidden()]
 		public override bool Equals(object o)
 		{
-			return base.Equals(global::System.Runtime.CompilerServices.RuntimeHelpers.GetObjectValue(o));
+			return base.Equals(o);
 		}
 		
 		[global::System.Diagnostics.DebuggerHidden()]
@@ -174,7 +168,7 @@ internal sealed class MyProject
 		[global::System.Diagnostics.DebuggerHidden()]
 		private static T Create__Instance__<T>(T instance) where T : new()
 		{
-			if ((object)instance == null)
+			if (instance == null)
 			{
 				return new T();
 			}
@@ -212,7 +206,7 @@ internal sealed class MyProject
 			{
 				// Created lazily on each thread's first read; T needs a public parameterless
 				// constructor.
-				if ((object)ThreadSafeObjectProvider<T>.m_ThreadStaticValue == null)
+				if (ThreadSafeObjectProvider<T>.m_ThreadStaticValue == null)
 				{
 					ThreadSafeObjectProvider<T>.m_ThreadStaticValue = new T();
 				}

@@ -10,7 +10,7 @@ namespace WaitForm.My
         
         private static global::WaitForm.My.MySettings defaultInstance = ((global::WaitForm.My.MySettings)(global::System.Configuration.ApplicationSettingsBase.Synchronized(new global::WaitForm.My.MySettings())));
         
-        private static object addedHandlerLockObject = global::System.Runtime.CompilerServices.RuntimeHelpers.GetObjectValue(new object());
+        private static object addedHandlerLockObject = new object();
         
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         public MySettings()
@@ -35,7 +35,6 @@ namespace WaitForm.My
                 if (!addedHandler)
                 {
                     lockObject = addedHandlerLockObject;
-                    global::Microsoft.VisualBasic.CompilerServices.ObjectFlowControl.CheckForSyncLockOnValueType(lockObject);
                     System.Threading.Monitor.Enter(lockObject);
                     try
                     {
