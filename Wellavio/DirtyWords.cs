@@ -48,18 +48,18 @@ namespace Wellavio
 
         static private void CheckUserIdentity()
         {
-            int newUserName = User.CurrentUser.WellavioUserID;
-            if (newUserName != UserName)
+            int newUserID = User.CurrentUser.WellavioUserID;
+            if (newUserID != UserID)
             {
-                UserName = newUserName;
+                UserID = newUserID;
                 InvalidateUserInformation();
-                Log.Entry("User is now " + UserName);
+                Log.Entry("User is now " + UserID);
             }
         }
 
 
         static private bool loadedDictionaries = false;
-        static private int UserName = 0;
+        static private int UserID = 0;
         
         static public bool GetInfoFromServer()
         { string s = "DirtyWords::GetInfoFromServer ";
@@ -92,7 +92,7 @@ namespace Wellavio
                     { if (releaseMutex) { permissionToGetDictionary.ReleaseMutex(); } return false;
                     }
                 }
-                infoRequest = WebRequest.Create("http://www.filterservice.example/GetInfo.aspx?InfoType=3&IArg1=4&IArg2=" + UserName);
+                infoRequest = WebRequest.Create("http://www.filterservice.example/GetInfo.aspx?InfoType=3&IArg1=4&IArg2=" + UserID);
                 infoResponse = infoRequest.GetResponse();
 
                 theFile = new StreamReader(infoResponse.GetResponseStream());
